@@ -241,6 +241,7 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
                 else
                 {
                     WindowTitle = StringTable.Get(297);
+                    TrialActive = false;
                     var  vdFreeTrialExpired = new FreeTrialExpired { Owner = mainWin, DataContext = this };
                     vdFreeTrialExpired.ShowDialog();
                 }
@@ -294,6 +295,14 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         Searches.Insert(0, oSearch);
         SearchesView.Refresh();
         OnPropertyChanged("StatusBarText");
+    }
+
+    /// <summary>
+    /// Adds the search to the list, then starts it.
+    /// </summary>
+    public void RunSearch(SearchViewModel oSearch) {
+        AddSearch(oSearch);
+        new SearchViewModel.SearchCommand().Execute(oSearch);
     }
 
     public ICommand ClearSearchListCommand {

@@ -159,8 +159,8 @@ namespace BeltaVel
                 for (int i = 0; i < sList.Count; i++)
                 {
                     var row = table.NewRow();
-                    row["Option Name"] = (sList[i] as App2.GroupInfo).OptionName;
-                    row["Option Value"]= (sList[i] as App2.GroupInfo).OptionValue;
+                    row["Option Name"] = (sList[i] as App2.GroupInfo).Description;
+                    row["Option Value"]= (sList[i] as App2.GroupInfo).Type;
                     table.Rows.Add(row);
                 }
                 

@@ -15,6 +15,8 @@ namespace BeltaVel {
         internal System.Windows.Controls.TextBlock PurchaseNoticeBlock;
         internal System.Windows.Controls.Button ToolbarButton;
         internal System.Windows.Controls.Button AboutButton;
+        internal System.Windows.Controls.Border splash;
+        internal System.Windows.Controls.Grid MainGrid;
         private bool _contentLoaded;
         /// <summary>
         /// MainWindow constructor
@@ -119,6 +121,12 @@ namespace BeltaVel {
             return;
             case 11:
             this.ToolbarButton = ((System.Windows.Controls.Button)(target));
+            
+            #line 53 "..\..\MainWindow.xaml"
+            this.ToolbarButton.Click += new System.Windows.RoutedEventHandler(this.button4_Click);
+            
+            #line default
+            #line hidden
             return;
             case 12:
             this.AboutButton = ((System.Windows.Controls.Button)(target));
@@ -128,6 +136,12 @@ namespace BeltaVel {
             
             #line default
             #line hidden
+            return;
+            case 13:
+            this.splash = ((System.Windows.Controls.Border)(target));
+            return;
+            case 14:
+            this.MainGrid = ((System.Windows.Controls.Grid)(target));
             return;
             }
             this._contentLoaded = true;

@@ -66,11 +66,11 @@ namespace BeltaVel
             {
                 // The DataContext is swapped so that the main window update below receives the
                 // run-again model.
-                RunAgainSearchViewModel.SetValues((DataContext as SearchViewModel).search);
+                RunAgainSearchViewModel.CopyFrom((DataContext as SearchViewModel).search);
                 this.DataContext = RunAgainSearchViewModel;
             }
 
-            (DataContext as SearchViewModel).mainWindowVM.UpdateMainViewModelWithSearch(DataContext as SearchViewModel);
+            (DataContext as SearchViewModel).mainWindowVM.RunSearch(DataContext as SearchViewModel);
             // The window closes only after the main view model has been updated.
             this.Close();
         }
@@ -103,7 +103,7 @@ namespace BeltaVel
             // A snapshot of the search is taken before the dialog opens, so a cancel can restore
             // it.
             SearchViewModel mvmBeforeBuildSearch = new SearchViewModel();
-            mvmBeforeBuildSearch.SetValues((DataContext as SearchViewModel).search);//Set the Base Values
+            mvmBeforeBuildSearch.CopyFrom((DataContext as SearchViewModel).search);//Set the Base Values
             bool? dialogResult = buildSearch.ShowDialog();
 
             // A false or null result both fall to the else branch and restore the snapshot.
@@ -119,10 +119,10 @@ namespace BeltaVel
                 // Reset The Replace Groups after setting a new search type
                 (DataContext as SearchViewModel).search.ReplaceGroupText = "";
                 (DataContext as SearchViewModel).search.ReplaceGroups.Clear();
-                // Replace groups are numbered from 1, in RegexGroups order. Any groups from the
+                // Replace groups are numbered from 1, in Groups order. Any groups from the
                 // previous search type are discarded above.
                 int Index = 1;
-                foreach (SearchGroup item in buildSearch.Session.RegexGroups)
+                foreach (SearchGroup item in buildSearch.Session.Groups)
                 {
                     ReplaceGroupItem replaceGroupItem = new ReplaceGroupItem();
                     replaceGroupItem.index = Index;
@@ -136,7 +136,7 @@ namespace BeltaVel
             else
             {
                 // Wipe any changes they made on the window before hitting cancel
-                (DataContext as SearchViewModel).SetValues(mvmBeforeBuildSearch.search);//Set the Base Values
+                (DataContext as SearchViewModel).CopyFrom(mvmBeforeBuildSearch.search);//Set the Base Values
             }
             mvmBeforeBuildSearch = null;
         }
@@ -144,7 +144,7 @@ namespace BeltaVel
         private void btnBuildReplacement_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             SearchViewModel startReplaceGroupBuilder = new SearchViewModel();
-            startReplaceGroupBuilder.SetValues((DataContext as SearchViewModel).search);
+            startReplaceGroupBuilder.CopyFrom((DataContext as SearchViewModel).search);
             BuildReplace buildReplace = new BuildReplace();
             // The dialog edits the live view model directly, which is why the snapshot above is
             // needed.
@@ -156,7 +156,7 @@ namespace BeltaVel
             if (buildReplace.DialogResult == false)
             {
                 // Wipe any changes they made on the window before hitting cancel
-                (DataContext as SearchViewModel).SetValues(startReplaceGroupBuilder.search);//Set the Base Values
+                (DataContext as SearchViewModel).CopyFrom(startReplaceGroupBuilder.search);//Set the Base Values
             }
             startReplaceGroupBuilder = null;
         }
