@@ -159,9 +159,9 @@ namespace App2
             {
                 string
                     literal = group.Literal;
-                // The literal is placed inside a [ ] class. Bracket, hyphen, caret and backslash
-                // are removed so they cannot close the class, form a range, negate it or escape
-                // the next character.
+                // Brackets, hyphen, caret and backslash are removed, so that a character taken from
+                // the literal cannot close, range, negate or escape the [ ] class it stands in. Each
+                // group becomes one capture group, so BuildReplace can refer to it by number.
                 literal = literal.Replace("!", "~");
                 literal = literal.Replace("[", "");
                 literal = literal.Replace("]", "");
@@ -175,7 +175,7 @@ namespace App2
                 literal = literal.Replace("?", "");
 
 
-                pattern += "[";
+                pattern += "(";
                 switch (group.groupType)
                 {
                     case BeltaVel.GroupType.Literal:
@@ -184,53 +184,53 @@ namespace App2
                         break;
                     case BeltaVel.GroupType.AnyCharacter:
                         // any character(s)
-                        pattern += @"A-Za-z";
+                        pattern += @"[A-Za-z]*";
                         break;
                     case BeltaVel.GroupType.AnyNumber:
                         // any number(s)
-                        pattern += @"0-9";
+                        pattern += @"[0-9]*";
                         break;
                     case BeltaVel.GroupType.AnyAlphaNumeric:
                         // any combination of alpha numerics
-                        pattern += @"A-Za-z0-9";
+                        pattern += @"[A-Za-z0-9]*";
                         break;
                     case BeltaVel.GroupType.AtLeastOneCharacter:
                         // one character or more
-                        pattern += @"A-Za-z";
+                        pattern += @"[A-Za-z]+";
                         break;
                     case BeltaVel.GroupType.AtLeastOneNumber:
                         // at least one number
-                        pattern += @"0-9";
+                        pattern += @"[0-9]+";
                         break;
                     case BeltaVel.GroupType.AtLeastOneAlphaNumeric:
                         // at least one character or number
-                        pattern += @"A-Za-z0-9";
+                        pattern += @"[A-Za-z0-9]+";
                         break;
                     // The repeat count uses the length of group.Literal before characters were
                     // removed.
                     case BeltaVel.GroupType.SpecificLengthCharacter:
                         // specific length of characters
-                        pattern += @"A-Za-z]{" + group.Literal.Length.ToString() + "}";
+                        pattern += @"[A-Za-z]{" + group.Literal.Length.ToString() + "}";
                         break;
                     case BeltaVel.GroupType.SpecificLengthNumber:
                         // specific length of numbers (good for maintaining leading zeros on numbers)
-                        pattern += @"0-9]{" + group.Literal.Length.ToString() + "}";
+                        pattern += @"[0-9]{" + group.Literal.Length.ToString() + "}";
                         break;
                     case BeltaVel.GroupType.SpecificLengthAlphaNumeric:
                         // specific length of characters or numbers
-                        pattern += @"A-Za-z0-9]{" + group.Literal.Length.ToString() + "}";
+                        pattern += @"[A-Za-z0-9]{" + group.Literal.Length.ToString() + "}";
                         break;
                     case BeltaVel.GroupType.NumberRange:
                         pattern += BuildNumberRangePattern(group.NumericRangeStart, group.NumericRangeEnd);
                         break;
                     case BeltaVel.GroupType.Any:
-                        pattern += @"A-Za-z0-9";
+                        pattern += @"[A-Za-z0-9]*";
                         break;
                     case BeltaVel.GroupType.AtLeastOneAny:
-                        pattern += @"A-Za-z0-9";
+                        pattern += @"[A-Za-z0-9]+";
                         break;
                     case BeltaVel.GroupType.SpecificLengthAny:
-                        pattern += @"A-Za-z0-9]{" + group.Literal.Length.ToString() + "}";
+                        pattern += @"[A-Za-z0-9]{" + group.Literal.Length.ToString() + "}";
                         break;
                     // Only the first character of the literal is used. An empty literal throws
                     // ArgumentOutOfRangeException from Substring.
@@ -245,11 +245,11 @@ namespace App2
                             // form.
                             if (Char.IsLetter(literal[0]))
                             {
-                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]";
+                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]+";
                             }
                             else
                             {
-                                pattern += literal.Substring(0, 1) + "]";
+                                pattern += "[" + literal.Substring(0, 1) + "]+";
                             }
                         }
                         break;
@@ -262,16 +262,16 @@ namespace App2
                         {
                             if (Char.IsLetter(literal[0]))
                             {
-                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]";
+                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]*";
                             }
                             else
                             {
-                                pattern += literal.Substring(0, 1) + "]";
+                                pattern += "[" + literal.Substring(0, 1) + "]*";
                             }
                         }
                         break;
                 }
-                pattern += "]";
+                pattern += ")";
             }
             return (pattern);
         }
@@ -456,7 +456,7 @@ namespace App2
                 {
                     zeros += "0";
                 }
-                boundary = prefix + (Convert.ToInt32(startText[lastNonZero - 1].ToString()) + 1).ToString() + zeros;
+                boundary = (Convert.ToInt32(prefix + startText[lastNonZero - 1]) + 1).ToString() + zeros;
             }
             if (boundary.Length == 0)
             {
@@ -501,27 +501,13 @@ namespace App2
                 return;
             }
 
-            if (boundary != end.ToString())
-            {
-                NumericRange
-                    partRange = new NumericRange
-                        ();
-                partRange.Start = start;
-                partRange.End = Convert.ToInt32(boundary) - 1;
-                ranges.Add(partRange);
-                SplitRange(Convert.ToInt32(boundary), end, ref ranges);
-
-            }
-            else
-            {
-                NumericRange
-                    lastRange = new NumericRange
-                        ();
-                lastRange.Start = start;
-                lastRange.End = Convert.ToInt32(boundary);
-                ranges.Add(lastRange);
-
-            }
+            NumericRange
+                partRange = new NumericRange
+                    ();
+            partRange.Start = start;
+            partRange.End = Convert.ToInt32(boundary) - 1;
+            ranges.Add(partRange);
+            SplitRange(Convert.ToInt32(boundary), end, ref ranges);
         }
         /// <summary>
         /// Flattens the pieces of every equal-length run, keeping their ascending order.
@@ -592,7 +578,7 @@ namespace App2
                         {
                             if (repeat > 1)
                             {
-                                pattern += "]{" + repeat.ToString() + "}";
+                                pattern += "{" + repeat.ToString() + "}";
                             }
                             pattern += digitClass;
                             repeat = 1;
@@ -606,7 +592,7 @@ namespace App2
                         // is not emitted again.
                         if (repeat > 1 && position == low.Length - 1)
                         {
-                            pattern += "]{" + repeat.ToString() + "}";
+                            pattern += "{" + repeat.ToString() + "}";
                             repeat = 0;
                         }
                         previousClass = digitClass;
