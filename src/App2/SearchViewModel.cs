@@ -30,12 +30,16 @@ namespace App2
         [XmlIgnore]
         public string ExtensionText { get; set; }
 
+        [XmlIgnore]
         public bool IsSearchTextValid { get; private set; }
 
+        [XmlIgnore]
         public bool IsStartDirectoryValid { get; private set; }
 
+        [XmlIgnore]
         public bool IsExtensionValid { get; private set; }
 
+        [XmlIgnore]
         public bool IsSearchReplaceFolderValid { get; private set; }
 
         /// <summary>

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml;
+using System.Xml.Serialization;
 using App2;
 using Xunit;
 
@@ -105,6 +108,34 @@ namespace BeltaVel.Tests
             Assert.Equal("one two", File.ReadAllText(path));
             Assert.Equal("one three", File.ReadAllText(Path.Combine(output, "a.txt")));
             Assert.Equal(output, search.MatchResults.MatchResults.Single().Folder);
+        }
+
+        [Fact]
+        public async Task The_saved_list_restores_each_search_with_its_settings_and_results()
+        {
+            Write("a.txt", "x 12-ab");
+            SearchViewModel search = NewSearch(@"(\d+)-(\w+)", "*.txt");
+            search.IsSearchReplace = true;
+            search.ReplaceText = "${2}";
+            await search.Start();
+
+            // As SearchViewModel2.SaveSettings writes the list and LoadSettings reads it.
+            XmlSerializer serializer = new XmlSerializer(typeof(List<SearchEntry>));
+            StringWriter writer = new StringWriter();
+            serializer.Serialize(writer, new List<SearchEntry> { search });
+            XmlReader reader = XmlReader.Create(new StringReader(writer.ToString()), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit });
+            SearchEntry restored = ((List<SearchEntry>)serializer.Deserialize(reader)).Single();
+
+            Assert.IsType<SearchViewModel>(restored);
+            Assert.Equal(search.SearchText, restored.SearchText);
+            Assert.Equal(root, restored.FoldersToSearch.Single().Folder);
+            Assert.Equal("*.txt", restored.ExtensionFilters.Single().Extension);
+            Assert.True(restored.IsSearchReplace);
+            Assert.Equal(1, restored.NumberOfMatchesFound);
+            ReplacedMatch replaced = restored.MatchResults.MatchResults.Single().ReplacedStrings.Single();
+            Assert.Equal(2, replaced.Index);
+            Assert.Equal("12-ab", replaced.OriginalText);
+            Assert.Equal("ab", replaced.ReplacementText);
         }
 
         [Fact]
