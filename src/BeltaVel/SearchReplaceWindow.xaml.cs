@@ -35,6 +35,8 @@ namespace BeltaVel
         /// </summary>
         private void button1_Click(object sender, RoutedEventArgs e)
         {
+            (DataContext as SearchViewModel).FolderText = StartDirectoryLookup.Text;
+            (DataContext as SearchViewModel).SaveChangedFilesFolder = saveReplacementFolderLookup.Text;
             (DataContext as SearchViewModel).SetReplacementStringFromReplacementGroups();
             (DataContext as SearchViewModel).PrepareDirectoryCheckList();
 
@@ -139,6 +141,7 @@ namespace BeltaVel
                 (DataContext as SearchViewModel).CopyFrom(mvmBeforeBuildSearch.search);//Set the Base Values
             }
             mvmBeforeBuildSearch = null;
+            ReplaceGroupsGrid.Items.Refresh();
         }
 
         private void btnBuildReplacement_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -159,6 +162,7 @@ namespace BeltaVel
                 (DataContext as SearchViewModel).CopyFrom(startReplaceGroupBuilder.search);//Set the Base Values
             }
             startReplaceGroupBuilder = null;
+            ReplaceGroupsGrid.Items.Refresh();
         }
     }
 }

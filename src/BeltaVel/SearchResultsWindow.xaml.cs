@@ -651,6 +651,26 @@ namespace BeltaVel
             }
         }
 
+        /// <summary>
+        /// Stops a running search and resets it, through the main list's AddSearch.
+        /// </summary>
+        private void btnStop_Click(object sender, RoutedEventArgs e)
+        {
+            SearchViewModel search = this.DataContext as SearchViewModel;
+            if (search.State == SearchEntry.SearchState.Started)
+            {
+                search.mainWindowVM.AddSearch(search);
+            }
+        }
+
+        /// <summary>
+        /// Pauses the running search, or resumes a paused one.
+        /// </summary>
+        private void btnPause_Click(object sender, RoutedEventArgs e)
+        {
+            new SearchViewModel.SearchCommand().Execute(this.DataContext);
+        }
+
         private void RunPurchase_MouseDown(object sender, MouseButtonEventArgs e)
         {
             try

@@ -33,6 +33,7 @@ namespace BeltaVel
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             SearchViewModel viewModel = this.DataContext as SearchViewModel;
+            viewModel.FolderText = DirectoryLookupBox.Text;
             viewModel.PrepareSearch();
             // The checks run in order. Only the first one that fails shows a message, and the
             // window stays open.

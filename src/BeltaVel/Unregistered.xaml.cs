@@ -89,6 +89,10 @@ namespace BeltaVel
             {
                 e.Cancel = true;
             }
+            else
+            {
+                new MainWindow().Show();
+            }
         }
 
         private void lnkPurchase_MouseDown(object sender, MouseButtonEventArgs e)
