@@ -245,7 +245,6 @@ namespace App2
                 files.AddRange(ExtensionFilters
                     .Where(filter => !string.IsNullOrWhiteSpace(filter.Extension))
                     .SelectMany(filter => Directory.GetFiles(folder.Folder, filter.Extension.Trim(), option))
-                    .Distinct()
                     .OrderBy(file => file, StringComparer.OrdinalIgnoreCase));
             }
             return files.Distinct().ToList();
