@@ -22,12 +22,6 @@ namespace BeltaVel {
             _contentLoaded = true;
             this.StartupUri = new System.Uri("Unregistered.xaml", System.UriKind.Relative);
             
-            #line 4 "..\..\App.xaml"
-            System.Uri resourceLocater = new System.Uri("/BeltaVel;component/app.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\App.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
             #line default
             #line hidden
         }

@@ -129,7 +129,7 @@ namespace BeltaVel
                 searchWin.Owner = this;
                 searchWin.DataContext = new SearchViewModel();
                 (searchWin.DataContext as SearchViewModel).FoldersToSearch.Clear();
-                (searchWin.DataContext as SearchViewModel).FoldersToSearch.Add(new FolderToSearch(Path.GetFullPath(Environment.GetCommandLineArgs()[1])));
+                (searchWin.DataContext as SearchViewModel).FoldersToSearch.Add(new FolderToSearch(File.Exists(Environment.GetCommandLineArgs()[1]) ? Path.GetDirectoryName(Path.GetFullPath(Environment.GetCommandLineArgs()[1])) : Path.GetFullPath(Environment.GetCommandLineArgs()[1])));
                 (searchWin.DataContext as SearchViewModel).ExtensionFilters.Add(new ExtensionFilter("*.txt"));
                 (searchWin.DataContext as SearchViewModel).mainWindowVM = DataContext as SearchViewModel2;
                 searchWin.Show();
