@@ -316,11 +316,29 @@ namespace App2
         {
             if (_foldersView != null)
             {
+                CommitPendingRow(_foldersView);
                 _foldersView.Refresh();
             }
             if (_extensionsView != null)
             {
+                CommitPendingRow(_extensionsView);
                 _extensionsView.Refresh();
+            }
+        }
+
+        /// <summary>
+        /// A grid leaves a row it adds or edits open until the row is left; Refresh refuses an open row.
+        /// </summary>
+        private static void CommitPendingRow(ICollectionView view)
+        {
+            IEditableCollectionView editable = (IEditableCollectionView)view;
+            if (editable.IsAddingNew)
+            {
+                editable.CommitNew();
+            }
+            if (editable.IsEditingItem)
+            {
+                editable.CommitEdit();
             }
         }
 

@@ -238,16 +238,35 @@ namespace App2
         /// </summary>
         private List<string> FilesToSearch()
         {
-            SearchOption option = IncludeSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             List<string> files = new List<string>();
             foreach (FolderToSearch folder in FoldersToSearch.Where(folder => Directory.Exists(folder.Folder)))
             {
                 files.AddRange(ExtensionFilters
                     .Where(filter => !string.IsNullOrWhiteSpace(filter.Extension))
-                    .SelectMany(filter => Directory.GetFiles(folder.Folder, filter.Extension.Trim(), option))
+                    .SelectMany(filter => FilesOf(folder.Folder, filter.Extension.Trim()))
                     .OrderBy(file => file, StringComparer.OrdinalIgnoreCase));
             }
             return files.Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The files of the folder that the filter selects, and those of its subfolders when
+        /// IncludeSubFolders. A folder that can't be listed is passed over, as a file that can't be read is.
+        /// </summary>
+        private IEnumerable<string> FilesOf(string folder, string filter)
+        {
+            string[] files;
+            string[] subFolders;
+            try
+            {
+                files = Directory.GetFiles(folder, filter);
+                subFolders = IncludeSubFolders ? Directory.GetDirectories(folder) : new string[0];
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return Enumerable.Empty<string>();
+            }
+            return files.Concat(subFolders.SelectMany(subFolder => FilesOf(subFolder, filter)));
         }
 
         /// <summary>
