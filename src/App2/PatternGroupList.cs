@@ -159,28 +159,13 @@ namespace App2
             {
                 string
                     literal = group.Literal;
-                // Brackets, hyphen, caret and backslash are removed, so that a character taken from
-                // the literal cannot close, range, negate or escape the [ ] class it stands in. Each
-                // group becomes one capture group, so BuildReplace can refer to it by number.
-                literal = literal.Replace("!", "~");
-                literal = literal.Replace("[", "");
-                literal = literal.Replace("]", "");
-                literal = literal.Replace("-", "");
-                literal = literal.Replace(@"|", "l");
-                literal = literal.Replace("(", "");
-                literal = literal.Replace(")", "");
-                literal = literal.Replace(".", "");
-                literal = literal.Replace("^", "");
-                literal = literal.Replace("\\", "");
-                literal = literal.Replace("?", "");
-
-
+                // Each group becomes one capture group, so BuildReplace can refer to it by number.
                 pattern += "(";
                 switch (group.groupType)
                 {
                     case BeltaVel.GroupType.Literal:
                         // literal character(s)
-                        pattern += literal;
+                        pattern += System.Text.RegularExpressions.Regex.Escape(literal);
                         break;
                     case BeltaVel.GroupType.AnyCharacter:
                         // any character(s)
@@ -206,8 +191,6 @@ namespace App2
                         // at least one character or number
                         pattern += @"[A-Za-z0-9]+";
                         break;
-                    // The repeat count uses the length of group.Literal before characters were
-                    // removed.
                     case BeltaVel.GroupType.SpecificLengthCharacter:
                         // specific length of characters
                         pattern += @"[A-Za-z]{" + group.Literal.Length.ToString() + "}";
@@ -232,42 +215,28 @@ namespace App2
                     case BeltaVel.GroupType.SpecificLengthAny:
                         pattern += @"[A-Za-z0-9]{" + group.Literal.Length.ToString() + "}";
                         break;
-                    // Only the first character of the literal is used. An empty literal throws
-                    // ArgumentOutOfRangeException from Substring.
+                    // Only the first character of the literal is used. Any other character than a
+                    // letter is escaped, so that it stands for itself in the [ ] class.
                     case BeltaVel.GroupType.AtLeastOneSpecificCharacter:
-                        if (literal.Substring(0, 1) == "[")
+                        // Letters are matched in both cases by listing the upper and lower
+                        // form.
+                        if (Char.IsLetter(literal[0]))
                         {
-                            pattern += literal.Substring(0, 2) + "]";
+                            pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]+";
                         }
                         else
                         {
-                            // Letters are matched in both cases by listing the upper and lower
-                            // form.
-                            if (Char.IsLetter(literal[0]))
-                            {
-                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]+";
-                            }
-                            else
-                            {
-                                pattern += "[" + literal.Substring(0, 1) + "]+";
-                            }
+                            pattern += "[" + System.Text.RegularExpressions.Regex.Escape(literal.Substring(0, 1)) + "]+";
                         }
                         break;
                     case BeltaVel.GroupType.AnySpecificCharacter:
-                        if (literal.Substring(0, 1) == "[")
+                        if (Char.IsLetter(literal[0]))
                         {
-                            pattern += literal.Substring(0, 2) + "]";
+                            pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]*";
                         }
                         else
                         {
-                            if (Char.IsLetter(literal[0]))
-                            {
-                                pattern += "[" + literal.Substring(0, 1).ToUpper() + literal.Substring(0, 1).ToLower() + "]*";
-                            }
-                            else
-                            {
-                                pattern += "[" + literal.Substring(0, 1) + "]*";
-                            }
+                            pattern += "[" + System.Text.RegularExpressions.Regex.Escape(literal.Substring(0, 1)) + "]*";
                         }
                         break;
                 }

@@ -17,7 +17,7 @@ namespace BeltaVel.Tests
         public void Each_option_becomes_one_capture_group_with_the_count_its_name_gives()
         {
             Assert.Equal("(abc)", Build("abc", GroupType.Literal));
-            Assert.Equal("(a~b)", Build("a!b-.", GroupType.Literal));
+            Assert.Equal(@"(a!b-\.)", Build("a!b-.", GroupType.Literal));
             Assert.Equal("([A-Za-z]*)", Build("abc", GroupType.AnyCharacter));
             Assert.Equal("([A-Za-z]+)", Build("abc", GroupType.AtLeastOneCharacter));
             Assert.Equal("([A-Za-z]{3})", Build("abc", GroupType.SpecificLengthCharacter));
@@ -32,7 +32,8 @@ namespace BeltaVel.Tests
             Assert.Equal("([A-Za-z0-9]{2})", Build("a-", GroupType.SpecificLengthAny));
             Assert.Equal("([Aa]*)", Build("aaa", GroupType.AnySpecificCharacter));
             Assert.Equal("([Aa]+)", Build("aaa", GroupType.AtLeastOneSpecificCharacter));
-            Assert.Equal("([*]+)", Build("**", GroupType.AtLeastOneSpecificCharacter));
+            Assert.Equal(@"([\*]+)", Build("**", GroupType.AtLeastOneSpecificCharacter));
+            Assert.Equal("([-]*)", Build("--", GroupType.AnySpecificCharacter));
 
             PatternGroupList two = new PatternGroupList();
             two.AddReplacingOverlaps(new SearchGroup { Ordinal = 4, Sequence = 2, Literal = "42", groupType = GroupType.AtLeastOneNumber });
@@ -40,6 +41,44 @@ namespace BeltaVel.Tests
             Match match = Regex.Match("abc42", two.BuildPattern());
             Assert.Equal("abc", match.Groups[1].Value);
             Assert.Equal("42", match.Groups[2].Value);
+        }
+
+        [Fact]
+        public void A_pattern_built_from_an_example_text_matches_it_part_by_part()
+        {
+            AssertMatchesPartByPart("2024-01-05",
+                new SearchGroup { Literal = "2024", groupType = GroupType.NumberRange, NumericRangeStart = 1990, NumericRangeEnd = 2030 },
+                new SearchGroup { Literal = "-", groupType = GroupType.Literal },
+                new SearchGroup { Literal = "01", groupType = GroupType.SpecificLengthNumber },
+                new SearchGroup { Literal = "-", groupType = GroupType.Literal },
+                new SearchGroup { Literal = "05", groupType = GroupType.SpecificLengthNumber });
+            AssertMatchesPartByPart("v1.2(a+b)|x",
+                new SearchGroup { Literal = "v1.2", groupType = GroupType.Literal },
+                new SearchGroup { Literal = "(a+b)", groupType = GroupType.Literal },
+                new SearchGroup { Literal = "|", groupType = GroupType.Literal },
+                new SearchGroup { Literal = "x", groupType = GroupType.AtLeastOneSpecificCharacter });
+        }
+
+        /// <summary>
+        /// As BuildSearch adds them: each part at its place in the example text.
+        /// </summary>
+        private static void AssertMatchesPartByPart(string example, params SearchGroup[] parts)
+        {
+            PatternGroupList pattern = new PatternGroupList();
+            int ordinal = 0;
+            foreach (SearchGroup part in parts)
+            {
+                part.Ordinal = ordinal;
+                part.Sequence = part.Literal.Length;
+                ordinal += part.Sequence;
+                pattern.AddReplacingOverlaps(part);
+            }
+            Match match = Regex.Match(example, "^" + pattern.BuildPattern() + "$");
+            Assert.True(match.Success, pattern.BuildPattern());
+            for (int index = 0; index < parts.Length; index++)
+            {
+                Assert.Equal(parts[index].Literal, match.Groups[index + 1].Value);
+            }
         }
 
         [Fact]
