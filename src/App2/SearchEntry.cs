@@ -314,23 +314,20 @@ namespace App2
 
         protected void RefreshLists()
         {
-            if (_foldersView != null)
-            {
-                CommitPendingRow(_foldersView);
-                _foldersView.Refresh();
-            }
-            if (_extensionsView != null)
-            {
-                CommitPendingRow(_extensionsView);
-                _extensionsView.Refresh();
-            }
+            RefreshList(_foldersView);
+            RefreshList(_extensionsView);
         }
 
         /// <summary>
-        /// A grid leaves a row it adds or edits open until the row is left; Refresh refuses an open row.
+        /// A grid leaves a row it adds or edits open until the row is left, and Refresh refuses an
+        /// open row, so that row is committed first. A view not made yet has nothing to show.
         /// </summary>
-        private static void CommitPendingRow(ICollectionView view)
+        private static void RefreshList(ICollectionView view)
         {
+            if (view == null)
+            {
+                return;
+            }
             IEditableCollectionView editable = (IEditableCollectionView)view;
             if (editable.IsAddingNew)
             {
@@ -340,6 +337,7 @@ namespace App2
             {
                 editable.CommitEdit();
             }
+            view.Refresh();
         }
 
         protected void OnPropertyChanged(string name)
