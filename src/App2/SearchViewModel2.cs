@@ -266,8 +266,6 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
             oSearch.NumberOfMatchesFound = 0;
             oSearch.SearchProgress = 0;
             oSearch.FileIndexToResumeAt = 0;
-            oSearch.MatchResults.MatchResults.Clear();
-            oSearch.MatchResultsView.Refresh();
 
             // A search that is already Started is stopped and reset here. The method then returns
             // without adding it to the list.
@@ -276,6 +274,8 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
                 matchresult.ReplacedStrings.Clear();
 
             }
+            oSearch.MatchResults.MatchResults.Clear();
+            oSearch.MatchResultsView.Refresh();
             oSearch.State = SearchEntry.SearchState.Ready;
            oSearch.CommandButtonText = "translated__radioBtnStart";
             oSearch.UpdateLog();
