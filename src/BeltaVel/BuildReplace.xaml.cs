@@ -246,7 +246,7 @@ namespace BeltaVel
             int lngTotalOffsetas_after = 0;
             foreach (TextChange tcExnup in e.Changes)
             {
-                lngRemoveLength += tcExnup.RemovedLength;
+                lngRemoveLength = tcExnup.RemovedLength;
                 lngTotalOffsetas_after += tcExnup.AddedLength;
 
                 for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
@@ -272,7 +272,7 @@ namespace BeltaVel
                             // it that is left.
                             if (tcExnup.Offset + tcExnup.RemovedLength > lngStart && tcExnup.Offset + tcExnup.RemovedLength < lngEnd)
                             {
-                                ReplacementBox.Text = ReplacementBox.Text.Remove(lngStart - tcExnup.RemovedLength + 1, lngEnd - (tcExnup.Offset + tcExnup.RemovedLength));
+                                ReplacementBox.Text = ReplacementBox.Text.Remove(tcExnup.Offset, lngEnd - (tcExnup.Offset + tcExnup.RemovedLength));
                                 lngRemoveLength += lngEnd - (tcExnup.Offset + tcExnup.RemovedLength);
                             }
 
@@ -308,8 +308,8 @@ namespace BeltaVel
                 {
                     for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
                     {
-                        // Groups after the edit point move left by the length removed so far in
-                        // this event.
+                        // Groups after the edit point move left by the length this change
+                        // removed.
                         if (Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString > tcExnup.Offset)
                         {
                             Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString -= lngRemoveLength;
@@ -416,10 +416,16 @@ namespace BeltaVel
             {
                 isLocalTextChanged = true;
                 string lngClipboardText="";
+                // Setting Text moves the selection to 0, so the selection is read once here. With
+                // nothing selected, Delete takes the character after the caret.
+                int lngSelectionStart = ReplacementBox.SelectionStart;
+                int lngSelectionLength = ReplacementBox.SelectionLength;
+                if (strCommand == "Delete" && lngSelectionLength == 0 && lngSelectionStart < ReplacementBox.Text.Length)
+                    lngSelectionLength = 1;
 
                 // Walks the selection backwards so that removing a character does not move the
                 // indices still to be visited.
-                for (int lp = ReplacementBox.SelectionStart + ReplacementBox.SelectionLength - 1; lp >= ReplacementBox.SelectionStart; lp--)
+                for (int lp = lngSelectionStart + lngSelectionLength - 1; lp >= lngSelectionStart; lp--)
                 {
                     bool blnIsRegExGroup = false;
 
@@ -464,7 +470,10 @@ namespace BeltaVel
                     }
                 }
 
-                Clipboard.SetText(lngClipboardText);
+                if (strCommand == "Cut")
+                    Clipboard.SetText(lngClipboardText);
+                else
+                    ReplacementBox.CaretIndex = lngSelectionStart;
 
                 isLocalTextChanged = false;
 
@@ -557,13 +566,14 @@ namespace BeltaVel
 
             if (e.Key == Key.Back || e.Key == Key.Delete)
             {
-                onPreviewKeyDown = true;
+                onPreviewKeyDown = false;
             }
         }
 
         /// <summary>
         /// Redraw is skipped while text is being changed in code, while SelectionChanged is pushing
-        /// the caret into Value, or once onPreviewKeyDown is set.
+        /// the caret into Value, or for the first change after a Back or Delete key sets
+        /// onPreviewKeyDown.
         /// </summary>
         private void scrollBar1_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
@@ -578,7 +588,7 @@ namespace BeltaVel
                 }
             }
             
-            onPreviewKeyDown = true;
+            onPreviewKeyDown = false;
         }
 
 
