@@ -17,6 +17,7 @@ namespace BeltaVel {
             // if it cannot open.
             var psi = new ProcessStartInfo("https://github.com/alvato/MadDogMonitor") { UseShellExecute = true, ErrorDialog = true };
             var process = Process.Start(psi);
+            process?.Dispose();
             return;
         }
 

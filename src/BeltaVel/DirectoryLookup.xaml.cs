@@ -119,7 +119,16 @@ namespace BeltaVel
                 // clear old items
                 DirectoryComboBox.Items.Clear();
                 // get the folders within the current path, loop, get their names
-                string[] folders = Directory.GetDirectories(currentPath);
+                string[] folders;
+                try
+                {
+                    folders = Directory.GetDirectories(currentPath);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // A folder the account may not list offers no suggestions.
+                    folders = new string[0];
+                }
                 string folderName;
                 foreach (string folder in folders)
                 {
@@ -192,7 +201,7 @@ namespace BeltaVel
                 bool x = DirectoryComboBox.Focus();
                 DirectoryComboBox.IsDropDownOpen = true;
                 // From the cleared index of -1, the first press selects item 0.
-                if (DirectoryComboBox.SelectedIndex < DirectoryComboBox.Items.Count)
+                if (DirectoryComboBox.SelectedIndex < DirectoryComboBox.Items.Count - 1)
                 {
                     DirectoryComboBox.SelectedIndex += 1;
                 }
@@ -290,6 +299,7 @@ namespace BeltaVel
                 // starts the suggestion timer.
                 Text = browserDialog.SelectedPath;
             }
+            browserDialog.Dispose();
         }
     }
 }

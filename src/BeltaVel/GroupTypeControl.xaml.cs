@@ -43,17 +43,16 @@ namespace BeltaVel
        
         void txtEndVal_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Commas survive this filter, but int.TryParse rejects them, so "1,000" is kept in the
-            // box without updating the group. Text over int's range also fails and leaves the old
-            // value.
+            // Commas survive this filter and are read as thousands separators, so "1,000" gives
+            // 1000. Text over int's range fails and leaves the old value.
             EndValueBox.Text = Regex.Replace(EndValueBox.Text, "[^0-9,]", "");
             int test;
             //validate end value for being a number
-            if (int.TryParse(EndValueBox.Text, out test))
+            if (int.TryParse(EndValueBox.Text, System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out test))
             {
                 // group must be set before any text change, including the one from
                 // UserControl_Loaded.
-                group.NumericRangeEnd = System.Convert.ToInt32(EndValueBox.Text);
+                group.NumericRangeEnd = test;
 
             }
         }
@@ -65,9 +64,9 @@ namespace BeltaVel
             StartValueBox.Text = Regex.Replace(StartValueBox.Text, "[^0-9,]", "");
             int test;
             //validate start value for being a number
-            if (int.TryParse(StartValueBox.Text , out test))
+            if (int.TryParse(StartValueBox.Text, System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out test))
             {
-                group.NumericRangeStart = System.Convert.ToInt32(StartValueBox.Text);
+                group.NumericRangeStart = test;
 
             }
         }

@@ -86,13 +86,21 @@ namespace BeltaVel
             string _Location = Assembly.GetExecutingAssembly().Location;
 
 
-            // .txt
-            RegistryKey key = Registry.ClassesRoot.CreateSubKey(".txt");			
-			key.SetValue(null, "BeltaVelFileType");
-			
- 			// .txt > Shell > Search
-            RegistryKey key2 = Registry.ClassesRoot.CreateSubKey(@"BeltaVelFileType\shell\Search\command");
-            key2.SetValue(null, _Location + " \"%1\"");
+            try
+            {
+                // .txt
+                using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(".txt"))
+                    key.SetValue(null, "BeltaVelFileType");
+
+                // .txt > Shell > Search. The program's path is quoted, as it may hold spaces.
+                using (RegistryKey key2 = Registry.ClassesRoot.CreateSubKey(@"BeltaVelFileType\shell\Search\command"))
+                    key2.SetValue(null, "\"" + _Location + "\" \"%1\"");
+            }
+            catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
+            {
+                // Writing to HKEY_CLASSES_ROOT needs administrator rights.
+                MessageBox.Show(ex.Message);
+            }
         }
 
 

@@ -127,6 +127,12 @@ namespace BeltaVel
                     newField = Math.Round(dbSize, 1);
                     result = newField.ToString() + "M";
                 }
+                else
+                {
+                    dbSize = Convert.ToDouble(Size) / 1000000000.0;
+                    newField = Math.Round(dbSize, 1);
+                    result = newField.ToString() + "G";
+                }
                 return result;
             }
         }
