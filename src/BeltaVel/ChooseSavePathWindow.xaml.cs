@@ -1,0 +1,35 @@
+using App2;
+using System.IO;
+using System.Windows;
+namespace BeltaVel
+{
+	public sealed partial class ChooseSavePathWindow : Window
+	{
+		public ChooseSavePathWindow()
+		{
+			this.InitializeComponent();
+		}
+
+		private void Button_Click(object sender, RoutedEventArgs e)
+		{
+			base.DialogResult = new bool?(false);
+		}
+
+		private void Button_Click_1(object sender, RoutedEventArgs e)
+		{
+			if (this.DirectoryPathBox.Text == null)
+			{
+				MessageBoxResult messageBoxResult = System.Windows.MessageBox.Show(StringTable.Get(5311), StringTable.Get(5418), MessageBoxButton.OK);
+			}
+			else
+			{
+				if (Directory.Exists(this.DirectoryPathBox.Text))
+				{
+					base.DialogResult = new bool?(true);
+					return;
+				}
+				MessageBoxResult messageBoxResult = System.Windows.MessageBox.Show(StringTable.Get(5449));
+			}
+		}
+	}
+}
