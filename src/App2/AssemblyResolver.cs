@@ -15,19 +15,19 @@ namespace App2
         private static System.Reflection.Assembly OnAssemblyResolve(object sender, ResolveEventArgs e)
         {
             Assembly curAsm = Assembly.GetExecutingAssembly();
-            string name = validateAssem(curAsm);
+            string name = ResourceAssemblyName(curAsm);
             if (e.Name.StartsWith(name))
             {
-                using (System.IO.Stream custommDLL = curAsm.GetManifestResourceStream(name))
+                using (System.IO.Stream assemblyStream = curAsm.GetManifestResourceStream(name))
                 {
-                    byte[] data = ResourceBytes.ReadAllBytes(custommDLL);
+                    byte[] data = ResourceBytes.ReadAllBytes(assemblyStream);
                     return System.Reflection.Assembly.Load(data);
                 }
             }
             else return null;
         }
 
-        private static string validateAssem(Assembly curAsm)
+        private static string ResourceAssemblyName(Assembly curAsm)
         {
             string name = curAsm.FullName;
             int end = name.IndexOf(',');
@@ -46,7 +46,7 @@ namespace App2
             if (resolver == null)
             {
                 System.Reflection.Assembly curAsm = System.Reflection.Assembly.GetExecutingAssembly();
-                string name = validateAssem(curAsm);
+                string name = ResourceAssemblyName(curAsm);
                 resolver = System.Reflection.Assembly.Load(name);
             }
             if (resolver != null)

@@ -257,7 +257,7 @@ namespace App2
             // BuildPattern.
             if (start > end)
             {
-                throw new System.Exception("False route in getStartEwEnd");
+                throw new System.Exception("False route in SplitByLength");
             }
 
             System.Collections.ArrayList

@@ -159,11 +159,11 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         }
 
 
-        var oLdSettings = new List<SearchEntry>();
+        var oldSettings = new List<SearchEntry>();
 
             
         // ReSharper disable once InconsistentNaming
-        var mySerializer = new System.Xml.Serialization.XmlSerializer(oLdSettings.GetType());
+        var mySerializer = new System.Xml.Serialization.XmlSerializer(oldSettings.GetType());
 
         
         // ReSharper disable once InconsistentNaming
@@ -173,10 +173,10 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         // path as any other unreadable file.
         try {
             //Here is the method call that performs the actual  deserialization
-            oLdSettings = (List<SearchEntry>)mySerializer.Deserialize(XmlReader.Create(myReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+            oldSettings = (List<SearchEntry>)mySerializer.Deserialize(XmlReader.Create(myReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
 
             //Remember to close your reader after you have finished serializing
-            Searches.AddRange(oLdSettings);
+            Searches.AddRange(oldSettings);
             myReader.Close();
         }
         catch (Exception) {
@@ -377,15 +377,15 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         /// </summary>
         public void Execute(object parameter) {
 
-            var oClearAllPromt = new ClearAllPrompt();
+            var clearAllPrompt = new ClearAllPrompt();
 
 
-            oClearAllPromt.ShowDialog();
-            if (oClearAllPromt.DialogResult == true && (bool)oClearAllPromt.DialogResult) {
+            clearAllPrompt.ShowDialog();
+            if (clearAllPrompt.DialogResult == true && (bool)clearAllPrompt.DialogResult) {
               
                     // The list is cleared only when the dialog closes with true and the clear
                     // choice is selected. Any other outcome leaves the list as it is.
-                    if (oClearAllPromt.LeftChoice == ClearAllPrompt.Choice.clear) {
+                    if (clearAllPrompt.LeftChoice == ClearAllPrompt.Choice.clear) {
                     var oSearches = parameter as SearchViewModel2;
                     oSearches.Searches.Clear();
                     oSearches.SearchesView.Refresh();

@@ -186,19 +186,19 @@ namespace BeltaVel
             //Move the other already positioned groups to avoid overlap
             for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
             {
-                ReplaceGroupItem rgExup = Session.ReplaceSettings.ReplaceGroups[lp];
+                ReplaceGroupItem replaceGroup = Session.ReplaceSettings.ReplaceGroups[lp];
 
-                if (rgExup.isAssigned)
+                if (replaceGroup.isAssigned)
                 {
                     // A reference comparison, so the group being inserted is not shifted itself.
-                    if ((object)rgExup != (((sender as TextBlock).Tag as ReplaceGroupItem)))
+                    if ((object)replaceGroup != (((sender as TextBlock).Tag as ReplaceGroupItem)))
                     {
                         // A group starting exactly at the caret moves right; the new literal goes
                         // before it. Example: caret 3, new literal length 4, a group at 3 moves to
                         // 7.
-                        if (rgExup.PositionInReplaceString >= ReplacementBox.CaretIndex)
+                        if (replaceGroup.PositionInReplaceString >= ReplacementBox.CaretIndex)
                         {
-                            rgExup.PositionInReplaceString += (((sender as TextBlock).Tag as ReplaceGroupItem)).regexGroup.Literal.Length;
+                            replaceGroup.PositionInReplaceString += (((sender as TextBlock).Tag as ReplaceGroupItem)).regexGroup.Literal.Length;
                         }
                     }
                 }
@@ -244,10 +244,10 @@ namespace BeltaVel
 
             int lngRemoveLength = 0;
             int lngTotalOffsetas_after = 0;
-            foreach (TextChange tcExnup in e.Changes)
+            foreach (TextChange change in e.Changes)
             {
-                lngRemoveLength = tcExnup.RemovedLength;
-                lngTotalOffsetas_after += tcExnup.AddedLength;
+                lngRemoveLength = change.RemovedLength;
+                lngTotalOffsetas_after += change.AddedLength;
 
                 for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
                 {
@@ -259,21 +259,21 @@ namespace BeltaVel
 
                     bool blnIsLiteralDeleted = false;
 
-                    if (tcExnup.RemovedLength > 0)
+                    if (change.RemovedLength > 0)
                     {
                         // Tests whether the removed range [Offset, Offset + RemovedLength)
                         // overlaps the literal [lngStart, lngEnd).
-                        if (tcExnup.Offset + tcExnup.RemovedLength > lngStart && tcExnup.Offset < lngEnd)
+                        if (change.Offset + change.RemovedLength > lngStart && change.Offset < lngEnd)
                         {
                             Session.ReplaceSettings.ReplaceGroups[lp].isAssigned = false;
 
                             isLocalTextChanged = true;
                             // A deletion that ends inside the literal also takes out the part of
                             // it that is left.
-                            if (tcExnup.Offset + tcExnup.RemovedLength > lngStart && tcExnup.Offset + tcExnup.RemovedLength < lngEnd)
+                            if (change.Offset + change.RemovedLength > lngStart && change.Offset + change.RemovedLength < lngEnd)
                             {
-                                ReplacementBox.Text = ReplacementBox.Text.Remove(tcExnup.Offset, lngEnd - (tcExnup.Offset + tcExnup.RemovedLength));
-                                lngRemoveLength += lngEnd - (tcExnup.Offset + tcExnup.RemovedLength);
+                                ReplacementBox.Text = ReplacementBox.Text.Remove(change.Offset, lngEnd - (change.Offset + change.RemovedLength));
+                                lngRemoveLength += lngEnd - (change.Offset + change.RemovedLength);
                             }
 
                             ReplacementBox.CaretIndex = lngStart;
@@ -282,13 +282,13 @@ namespace BeltaVel
                         }
                     }
 
-                    if (tcExnup.AddedLength > 0)
+                    if (change.AddedLength > 0)
                     {
                         // Text typed strictly inside a literal breaks it, so the group is
                         // unassigned. Text typed at its start only moves it.
-                        if (tcExnup.Offset > lngStart)
+                        if (change.Offset > lngStart)
                         {
-                            if (tcExnup.Offset < lngEnd)
+                            if (change.Offset < lngEnd)
                             {
                                 if (!blnIsLiteralDeleted)
                                 {
@@ -297,20 +297,20 @@ namespace BeltaVel
                             }
                         }
 
-                        if (tcExnup.Offset <= lngStart)
+                        if (change.Offset <= lngStart)
                         {
-                            Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString += tcExnup.AddedLength;
+                            Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString += change.AddedLength;
                         }
                     }
                 }
 
-                if (tcExnup.RemovedLength > 0)
+                if (change.RemovedLength > 0)
                 {
                     for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
                     {
                         // Groups after the edit point move left by the length this change
                         // removed.
-                        if (Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString > tcExnup.Offset)
+                        if (Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString > change.Offset)
                         {
                             Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString -= lngRemoveLength;
                         }
@@ -415,7 +415,7 @@ namespace BeltaVel
             if (strCommand == "Cut" || strCommand == "Delete") 
             {
                 isLocalTextChanged = true;
-                string lngClipboardText="";
+                string strClipboardText="";
                 // Setting Text moves the selection to 0, so the selection is read once here. With
                 // nothing selected, Delete takes the character after the caret.
                 int lngSelectionStart = ReplacementBox.SelectionStart;
@@ -451,7 +451,7 @@ namespace BeltaVel
                     {
                         // Insert at 0 keeps the copied text in its original order while walking
                         // backwards.
-                        lngClipboardText = lngClipboardText.Insert(0, ReplacementBox.Text[lp].ToString());
+                        strClipboardText = strClipboardText.Insert(0, ReplacementBox.Text[lp].ToString());
 
                         if (strCommand == "Delete")
                         {
@@ -471,7 +471,7 @@ namespace BeltaVel
                 }
 
                 if (strCommand == "Cut")
-                    Clipboard.SetText(lngClipboardText);
+                    Clipboard.SetText(strClipboardText);
                 else
                     ReplacementBox.CaretIndex = lngSelectionStart;
 

@@ -83,7 +83,7 @@ namespace BeltaVel
         
 
         private void button4_Click(object sender, RoutedEventArgs e) {
-            string _Location = Assembly.GetExecutingAssembly().Location;
+            string location = Assembly.GetExecutingAssembly().Location;
 
 
             try
@@ -94,7 +94,7 @@ namespace BeltaVel
 
                 // .txt > Shell > Search. The program's path is quoted, as it may hold spaces.
                 using (RegistryKey key2 = Registry.ClassesRoot.CreateSubKey(@"BeltaVelFileType\shell\Search\command"))
-                    key2.SetValue(null, "\"" + _Location + "\" \"%1\"");
+                    key2.SetValue(null, "\"" + location + "\" \"%1\"");
             }
             catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
             {

@@ -108,7 +108,7 @@ namespace BeltaVel
             {
                 String result = Size.ToString();
                 double dbSize;
-                double newField;
+                double roundedSize;
                 if (Size < 1000)
                     result = result + "b";
                 else if (Size < 1000000)
@@ -116,22 +116,22 @@ namespace BeltaVel
                     // Units are decimal thousands. Math.Round rounds halves to even, so 1500 gives
                     // "2k" and 2500 also gives "2k".
                     dbSize = Convert.ToDouble(Size) / 1000.0;
-                    newField = Math.Round(dbSize, 0);
-                    result = newField.ToString() + "k";
+                    roundedSize = Math.Round(dbSize, 0);
+                    result = roundedSize.ToString() + "k";
                 }
                 else if (Size < 1000000000)
                 {
                     // For example, 1234567 becomes 1.234567 and rounds to "1.2M". ToString follows
                     // the current culture, so the decimal separator may be a comma.
                     dbSize = Convert.ToDouble(Size) / 1000000.0;
-                    newField = Math.Round(dbSize, 1);
-                    result = newField.ToString() + "M";
+                    roundedSize = Math.Round(dbSize, 1);
+                    result = roundedSize.ToString() + "M";
                 }
                 else
                 {
                     dbSize = Convert.ToDouble(Size) / 1000000000.0;
-                    newField = Math.Round(dbSize, 1);
-                    result = newField.ToString() + "G";
+                    roundedSize = Math.Round(dbSize, 1);
+                    result = roundedSize.ToString() + "G";
                 }
                 return result;
             }

@@ -28,7 +28,7 @@ namespace BeltaVel
         /// buttons.
         /// </summary>
         int indexOfCurrentMatch;
-        DispatcherTimer timer2;
+        DispatcherTimer scrollTimer;
         /// <summary>
         /// The run currently painted navy. It is restored to the normal match colour when another
         /// match becomes current.
@@ -296,16 +296,16 @@ namespace BeltaVel
         /// </summary>
         private void matchRun_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (timer2 != null)
+            if (scrollTimer != null)
             {
-                timer2.Stop();
+                scrollTimer.Stop();
             }
             else
             {
-                timer2 = new DispatcherTimer();
-                timer2.Tick += new EventHandler(ScrollToZoom_Tick);
+                scrollTimer = new DispatcherTimer();
+                scrollTimer.Tick += new EventHandler(ScrollToZoom_Tick);
             }
-            timer2.Interval = TimeSpan.FromMilliseconds(100);
+            scrollTimer.Interval = TimeSpan.FromMilliseconds(100);
 
             // Zoom is reset to 100 here, and goToMatch runs on the next timer tick 100 ms later,
             // after the zoom change.
@@ -366,7 +366,7 @@ namespace BeltaVel
             (sender as Run).Foreground = new SolidColorBrush(Colors.White);
             lastMatchRun = (sender as Run);
 
-            timer2.Start();
+            scrollTimer.Start();
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace BeltaVel
         private void ScrollToZoom_Tick(object sender, EventArgs e)
         {
             goToMatch(matches[indexOfCurrentMatch]);
-            timer2.Stop();
+            scrollTimer.Stop();
         }
 
         /// <summary>
