@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 
 namespace App2
 {
-    [System.Reflection.DefaultMember("Item")]
     public sealed class PatternGroupList
     {
         /// <summary>
@@ -20,7 +19,6 @@ namespace App2
 
         }
 
-        [System.Runtime.CompilerServices.SpecialName]
         public SearchGroup GetGroup
             (int
                  index)
@@ -41,7 +39,6 @@ namespace App2
             }
         }
 
-        [System.Runtime.CompilerServices.SpecialName]
         public int GetCount()
         {
             return Groups.Count;
@@ -124,7 +121,6 @@ namespace App2
         /// Returns the message for the first NumberRange group whose start exceeds its end. Returns
         /// an empty string when no group fails.
         /// </summary>
-        [System.Runtime.CompilerServices.SpecialName]
         public string GetInvalidRangeError()
         {
             foreach (SearchGroup
@@ -141,7 +137,6 @@ namespace App2
 
             return ("");
         }
-        [System.Runtime.CompilerServices.SpecialName]
         public string BuildPattern()
         {
             // Sort the groups by their position first.

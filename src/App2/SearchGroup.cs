@@ -163,16 +163,16 @@ namespace App2
 
                 anyOption.Description = "Any Characters";
                 anyOption.Type = GroupType.Any;
-                int anyIndex = options.Add(anyOption);
+                options.Add(anyOption);
 
                 atLeastOneAnyOption.Description = "At Least One Characters";
                 atLeastOneAnyOption.Type = GroupType.AtLeastOneAny;
-                int atLeastOneAnyIndex = options.Add(atLeastOneAnyOption);
+                options.Add(atLeastOneAnyOption);
 
                 // For "abc" this reads "3 Characters".
                 specificLengthAnyOption.Description = Literal.Length.ToString() + " Characters";
                 specificLengthAnyOption.Type = GroupType.SpecificLengthAny;
-                int specificLengthAnyIndex = options.Add(specificLengthAnyOption);
+                options.Add(specificLengthAnyOption);
 
                 //This logic point is the success branch that lets the Literal become the 1st item in the list
                 //Keep this as the last block of code before the return

@@ -182,7 +182,7 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         catch (Exception) {
             //Deletes the settings file if somethibg goes wrong reading the settings.xml file!
             myReader.Close();
-                var bObuttonClicked= System.Windows.Forms.MessageBox.Show("There was an error reading the Searches.xml file, it might be corrupt!" +
+                System.Windows.Forms.MessageBox.Show("There was an error reading the Searches.xml file, it might be corrupt!" +
                                                           "\n" +
                                                           "\nSearches.xml is the file that stores the names and locations of your serches" +
                                                           "\n" +
@@ -307,9 +307,7 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
 
     public ICommand ClearSearchListCommand {
         get {
-            var aCommand = new ClearSearchesCommand();
-
-            return aCommand;
+            return new ClearSearchesCommand();
         }
     }
 
@@ -358,7 +356,7 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
         public void Execute(object parameter) {
                 // If the parameter is not a SearchEntry in the list, nothing is removed, but the
                 // view is still refreshed.
-                var b = ViewModel.Searches.Remove(parameter as SearchEntry);
+                ViewModel.Searches.Remove(parameter as SearchEntry);
             ViewModel.SearchesView.Refresh();
                 ViewModel.OnPropertyChanged("StatusBarText");
         }
@@ -381,7 +379,7 @@ public sealed class SearchViewModel2 : INotifyPropertyChanged {
 
 
             clearAllPrompt.ShowDialog();
-            if (clearAllPrompt.DialogResult == true && (bool)clearAllPrompt.DialogResult) {
+            if (clearAllPrompt.DialogResult == true) {
               
                     // The list is cleared only when the dialog closes with true and the clear
                     // choice is selected. Any other outcome leaves the list as it is.

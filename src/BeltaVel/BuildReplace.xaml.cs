@@ -191,7 +191,7 @@ namespace BeltaVel
                 if (replaceGroup.isAssigned)
                 {
                     // A reference comparison, so the group being inserted is not shifted itself.
-                    if ((object)replaceGroup != (((sender as TextBlock).Tag as ReplaceGroupItem)))
+                    if (replaceGroup != (((sender as TextBlock).Tag as ReplaceGroupItem)))
                     {
                         // A group starting exactly at the caret moves right; the new literal goes
                         // before it. Example: caret 3, new literal length 4, a group at 3 moves to
@@ -243,11 +243,9 @@ namespace BeltaVel
 
 
             int lngRemoveLength = 0;
-            int lngTotalOffsetas_after = 0;
             foreach (TextChange change in e.Changes)
             {
                 lngRemoveLength = change.RemovedLength;
-                lngTotalOffsetas_after += change.AddedLength;
 
                 for (int lp = 0; lp < Session.ReplaceSettings.ReplaceGroups.Count; lp++)
                 {
@@ -256,8 +254,6 @@ namespace BeltaVel
 
                     int lngStart = Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString;
                     int lngEnd = Session.ReplaceSettings.ReplaceGroups[lp].PositionInReplaceString + Session.ReplaceSettings.ReplaceGroups[lp].regexGroup.Literal.Length;
-
-                    bool blnIsLiteralDeleted = false;
 
                     if (change.RemovedLength > 0)
                     {
@@ -290,10 +286,7 @@ namespace BeltaVel
                         {
                             if (change.Offset < lngEnd)
                             {
-                                if (!blnIsLiteralDeleted)
-                                {
-                                    Session.ReplaceSettings.ReplaceGroups[lp].isAssigned = false;
-                                }
+                                Session.ReplaceSettings.ReplaceGroups[lp].isAssigned = false;
                             }
                         }
 
@@ -488,7 +481,7 @@ namespace BeltaVel
         {
             // Gives focus back to the box so the caret is kept for the next insertion and typing
             // continues there.
-            bool blnIsFocused = ReplacementBox.Focus();
+            ReplacementBox.Focus();
         }
 
         /// <summary>
@@ -595,7 +588,7 @@ namespace BeltaVel
         bool doingSelectionChanged = false;
         void txtReplacement_SelectionChanged(object sender, RoutedEventArgs e)
         {
-            bool blnIsFocused = ReplacementBox.Focus();
+            ReplacementBox.Focus();
             
             if (!doingSelectionChanged)
             {

@@ -145,15 +145,15 @@ namespace BeltaVel
                 DrawCanvas.Children.Insert(0, submatchRec);
 
                 //remember the line and the box so they can be deleted later
-                int submatchRecIDX = drawnElements.Add(line);
-                int submatchLineIDX = drawnElements.Add(submatchRec);                
+                drawnElements.Add(line);
+                drawnElements.Add(submatchRec);                
 
                 //draw the XAML group object for this match
                 ArrayList sList = Session.GetGroup(counter).SuggestedPatterns;
                 GroupTypeControl grpTypeCtl = new GroupTypeControl();
                 DataTable table = new DataTable();
-                DataColumn column0 = table.Columns.Add("Option Name", typeof(String));
-                DataColumn column1 = table.Columns.Add("Option Value", typeof(GroupType));
+                table.Columns.Add("Option Name", typeof(String));
+                table.Columns.Add("Option Value", typeof(GroupType));
 
                 
                 for (int i = 0; i < sList.Count; i++)
@@ -223,7 +223,7 @@ namespace BeltaVel
                 }
 
                 DrawCanvas.Children.Insert(0, grpTypeCtl);
-                int grpTypeCtlIDX = drawnElements.Add(grpTypeCtl);
+                drawnElements.Add(grpTypeCtl);
             }
 
             //the area of the text box
@@ -371,12 +371,12 @@ namespace BeltaVel
             // A range error blocks closing; after that only an empty name is rejected.
             if (Session.GetInvalidRangeError().Length > 0)
             {
-                MessageBoxResult result = MessageBox.Show(Session.GetInvalidRangeError(), "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                MessageBox.Show(Session.GetInvalidRangeError(), "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 
             }
             else if (DescriptionText.Text.Length == 0)
             {
-                MessageBoxResult result = MessageBox.Show("Please enter a Name for this search term", "Warning", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBox.Show("Please enter a Name for this search term", "Warning", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             else
             {
@@ -441,9 +441,9 @@ namespace BeltaVel
                 sInfo.ErrorDialog = true;
                 System.Diagnostics.Process.Start(sInfo);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                MessageBoxResult result = MessageBox.Show("Can't open default browser");
+                MessageBox.Show("Can't open default browser");
             }
         }
 

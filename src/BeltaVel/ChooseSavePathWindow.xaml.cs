@@ -12,23 +12,23 @@ namespace BeltaVel
 
 		private void Button_Click(object sender, RoutedEventArgs e)
 		{
-			base.DialogResult = new bool?(false);
+			base.DialogResult = false;
 		}
 
 		private void Button_Click_1(object sender, RoutedEventArgs e)
 		{
 			if (this.DirectoryPathBox.Text == null)
 			{
-				MessageBoxResult messageBoxResult = System.Windows.MessageBox.Show(StringTable.Get(5311), StringTable.Get(5418), MessageBoxButton.OK);
+				System.Windows.MessageBox.Show(StringTable.Get(5311), StringTable.Get(5418), MessageBoxButton.OK);
 			}
 			else
 			{
 				if (Directory.Exists(this.DirectoryPathBox.Text))
 				{
-					base.DialogResult = new bool?(true);
+					base.DialogResult = true;
 					return;
 				}
-				MessageBoxResult messageBoxResult = System.Windows.MessageBox.Show(StringTable.Get(5449));
+				System.Windows.MessageBox.Show(StringTable.Get(5449));
 			}
 		}
 	}

@@ -139,13 +139,13 @@ namespace BeltaVel
                         // full path is what gets stored, not the bare name.
                         if (folderName.StartsWith(currentFolder, StringComparison.CurrentCultureIgnoreCase))
                         {
-                            int x = DirectoryComboBox.Items.Add(folder);
+                            DirectoryComboBox.Items.Add(folder);
                         }
                     }
                     else
                     {
                         // no search phrase, add all options
-                        int x = DirectoryComboBox.Items.Add(folder);
+                        DirectoryComboBox.Items.Add(folder);
                     }
                 }
                 // typically, filling the list causes the control to open back up, but we could still need to this same method in pathological cases
@@ -161,7 +161,7 @@ namespace BeltaVel
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The timer was already stopped, so no new attempt is made until the text
                     // changes again.
@@ -198,7 +198,7 @@ namespace BeltaVel
             }
             if (e.Key == Key.Down)
             {
-                bool x = DirectoryComboBox.Focus();
+                DirectoryComboBox.Focus();
                 DirectoryComboBox.IsDropDownOpen = true;
                 // From the cleared index of -1, the first press selects item 0.
                 if (DirectoryComboBox.SelectedIndex < DirectoryComboBox.Items.Count - 1)
@@ -208,7 +208,7 @@ namespace BeltaVel
             }
             if (e.Key == Key.Up)
             {
-                bool x = DirectoryComboBox.Focus();
+                DirectoryComboBox.Focus();
                 DirectoryComboBox.IsDropDownOpen = true;
                 if (DirectoryComboBox.SelectedIndex > 0)
                 {
@@ -220,7 +220,7 @@ namespace BeltaVel
         private void cboDirectory_DropDownClosed(object sender, EventArgs e)
         {
             // put focus back
-            bool x = this.DirectoryTextBox.Focus();
+            this.DirectoryTextBox.Focus();
             
             // Only a non-null selection is copied into the text box. If the drop-down closes
             // without a selection, isSlashSelect stays set until a later close that has one.
@@ -249,7 +249,7 @@ namespace BeltaVel
                 // text as it is.
                 this.DirectoryComboBox.SelectedItem = null;
                 this.DirectoryComboBox.IsDropDownOpen = false;
-                bool x = DirectoryTextBox.Focus();
+                DirectoryTextBox.Focus();
             }
         }
 
@@ -290,7 +290,7 @@ namespace BeltaVel
         private void btnShowFolderDialog_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.FolderBrowserDialog browserDialog = new System.Windows.Forms.FolderBrowserDialog();
-            System.Windows.Forms.DialogResult result = browserDialog.ShowDialog();
+            browserDialog.ShowDialog();
             // The dialog result is ignored. A new dialog starts with an empty SelectedPath, so
             // cancelling leaves Text unchanged.
             if (browserDialog.SelectedPath.Length > 0)

@@ -198,11 +198,11 @@ namespace BeltaVel
                     // Windows report a failed launch.
                     pinfo.UseShellExecute = true;
                     pinfo.ErrorDialog = true;
-                    Process p = Process.Start(pinfo);
+                    Process.Start(pinfo);
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.Forms.DialogResult bview = System.Windows.Forms.MessageBox.Show("Exception opening file:\n" + ex.ToString(), "Exception");
+                    System.Windows.Forms.MessageBox.Show("Exception opening file:\n" + ex.ToString(), "Exception");
                 }
 
             }
@@ -233,11 +233,11 @@ namespace BeltaVel
                     ProcessStartInfo pinfo = new ProcessStartInfo(args.Folder);
                     pinfo.UseShellExecute = true;
                     pinfo.ErrorDialog = true;
-                    Process p = Process.Start(pinfo);
+                    Process.Start(pinfo);
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.Forms.DialogResult bview = System.Windows.Forms.MessageBox.Show("Exception opening file:\n" + ex.ToString(), "Exception");
+                    System.Windows.Forms.MessageBox.Show("Exception opening file:\n" + ex.ToString(), "Exception");
                 }
 
 

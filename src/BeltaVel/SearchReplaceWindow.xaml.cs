@@ -42,7 +42,7 @@ namespace BeltaVel
 
             if ((DataContext as SearchViewModel).IsSearchTextValid == false)
             {
-                MessageBoxResult result = MessageBox.Show("Invalid SearchText (required)");
+                MessageBox.Show("Invalid SearchText (required)");
                 return;
             }
             if ((DataContext as SearchViewModel).IsStartDirectoryValid == false)
@@ -106,7 +106,7 @@ namespace BeltaVel
             // it.
             SearchViewModel mvmBeforeBuildSearch = new SearchViewModel();
             mvmBeforeBuildSearch.CopyFrom((DataContext as SearchViewModel).search);//Set the Base Values
-            bool? dialogResult = buildSearch.ShowDialog();
+            buildSearch.ShowDialog();
 
             // A false or null result both fall to the else branch and restore the snapshot.
             if (buildSearch.DialogResult == true)
@@ -140,7 +140,6 @@ namespace BeltaVel
                 // Wipe any changes they made on the window before hitting cancel
                 (DataContext as SearchViewModel).CopyFrom(mvmBeforeBuildSearch.search);//Set the Base Values
             }
-            mvmBeforeBuildSearch = null;
             ReplaceGroupsGrid.Items.Refresh();
         }
 
@@ -153,7 +152,7 @@ namespace BeltaVel
             // needed.
             buildReplace.Session = DataContext as SearchViewModel;
 
-            bool? dialogResult = buildReplace.ShowDialog();
+            buildReplace.ShowDialog();
 
             // Only an explicit false restores the snapshot. A null result keeps the edits.
             if (buildReplace.DialogResult == false)
@@ -161,7 +160,6 @@ namespace BeltaVel
                 // Wipe any changes they made on the window before hitting cancel
                 (DataContext as SearchViewModel).CopyFrom(startReplaceGroupBuilder.search);//Set the Base Values
             }
-            startReplaceGroupBuilder = null;
             ReplaceGroupsGrid.Items.Refresh();
         }
     }

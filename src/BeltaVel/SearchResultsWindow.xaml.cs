@@ -113,7 +113,7 @@ namespace BeltaVel
             // The empty white paragraph added above stays as the preview.
             if (!File.Exists(filePath))
             {
-                MessageBoxResult msgResult = MessageBox.Show("The file no longer exists", "File does not exist", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show("The file no longer exists", "File does not exist", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -152,8 +152,7 @@ namespace BeltaVel
             {
                 foreach (ReplacedMatch rm in match.ReplacedStrings)
                 {
-                    string normalText = "";
-                    normalText = text.Substring(indexStart, rm.Index - indexStart);
+                    string normalText = text.Substring(indexStart, rm.Index - indexStart);
                     Run normalRun = new Run(normalText);
 
                     // The same gradient stops are used in matchRun_MouseDown and goToMatch to
@@ -207,8 +206,7 @@ namespace BeltaVel
             {
                 foreach (Match m in match.Matches)
                 {
-                    string normalText = "";
-                    normalText = text.Substring(indexStart, m.Index - indexStart);
+                    string normalText = text.Substring(indexStart, m.Index - indexStart);
                     Run normalRun = new Run(normalText);
 
                     string selectedText = text.Substring(m.Index, m.Length);
@@ -256,7 +254,7 @@ namespace BeltaVel
                 ProcessStartInfo procinfo = new ProcessStartInfo(txtFileName.Tag.ToString());
                 procinfo.UseShellExecute = true;
                 procinfo.ErrorDialog = true;
-                Process process = Process.Start(procinfo);
+                Process.Start(procinfo);
             }
             catch (System.Exception ex)
             {
@@ -281,11 +279,11 @@ namespace BeltaVel
                 ProcessStartInfo procinfo = new ProcessStartInfo(dirPath);
                 procinfo.UseShellExecute = true;
                 procinfo.ErrorDialog = true;
-                Process process = Process.Start(procinfo);
+                Process.Start(procinfo);
             }
             catch (System.Exception ex)
             {
-                MessageBoxResult msgResult = MessageBox.Show("An error occured: " + ex.ToString() + " The specified folder does NOT exist!");
+                MessageBox.Show("An error occured: " + ex.ToString() + " The specified folder does NOT exist!");
             }
         }
 
@@ -384,7 +382,7 @@ namespace BeltaVel
         /// </summary>
         void goToMatch(Run run)
         {
-            bool matchSuccess = documentViewer.Focus();
+            documentViewer.Focus();
 
             var start = run.ElementStart;
             var end = run.ElementEnd;
@@ -559,7 +557,7 @@ namespace BeltaVel
             searchwindowVM.mainWindowVM = (this.DataContext as SearchViewModel).mainWindowVM;
             searchWindow.UseCommandParameters = false;
             searchWindow.DataContext = searchwindowVM;
-            bool? result = searchWindow.ShowDialog();
+            searchWindow.ShowDialog();
             // Only on OK: invalid folders and extensions are removed, and the search is inserted
             // at the top of the list before it runs.
             if (searchWindow.DialogResult == true)
@@ -629,10 +627,10 @@ namespace BeltaVel
             for (int count = 0; count < resultsGrid.SelectedItems.Count; count++)
             {
                 string filepath = (resultsGrid.SelectedItems[count] as MatchResult).Folder + "\\" + (resultsGrid.SelectedItems[count] as MatchResult).FileName;
-                int result = files.Add(filepath);
+                files.Add(filepath);
             }
 
-            Clipboard.SetFileDropList((StringCollection)files);
+            Clipboard.SetFileDropList(files);
         }
 
         private void MenuDeleteFile_Click(object sender, RoutedEventArgs e)
@@ -645,7 +643,7 @@ namespace BeltaVel
                 for (int count = 0; count < resultsGrid.SelectedItems.Count; count++)
                 {
                     string filepath = (resultsGrid.SelectedItems[count] as MatchResult).Folder + "\\" + (resultsGrid.SelectedItems[count] as MatchResult).FileName;
-                    bool result = FileDeleter.DeleteFile(filepath);
+                    FileDeleter.DeleteFile(filepath);
                 }
 
             }
